@@ -34,8 +34,7 @@ public class ChallengeSelection : MonoBehaviour
     {
         if (sceneTo != null)
         {
-            // Progress is added every frame, not assigned, so the bar fills faster than the load.
-            loadingSlider.value += sceneTo.progress;
+            loadingSlider.value = sceneTo.progress;
         }
     }
     public void PlayClip()

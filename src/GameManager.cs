@@ -390,8 +390,6 @@ public class GameManager : MonoBehaviour
             if (status == "win")
             {
                 uiManager.ShowLevelClearedScreen();
-                // levelForGA is only set in EnableLevel, so challenge events report its default of
-                // 0.
                 GameAnalytics.NewProgressionEvent(GAProgressionStatus.Start, "Challenge "+ levelForGA + " Win");
                 if (Application.platform == RuntimePlatform.Android || Application.platform == RuntimePlatform.IPhonePlayer)
                 {
@@ -474,6 +472,7 @@ public class GameManager : MonoBehaviour
     /// </summary>
     void enableChallengeLevel()
     {
+        levelForGA = challengeNo + 1;
         challenges.transform.GetChild(challengeNo).gameObject.SetActive(true);
         activeVehicle = vehicles.transform.GetChild(challengeNo).gameObject;
         activeVehicle.gameObject.SetActive(true);

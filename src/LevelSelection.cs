@@ -40,8 +40,7 @@ public class LevelSelection : MonoBehaviour
     {
         if (sceneTo != null)
         {
-            // Progress accumulates each frame, so the slider fills faster than the real load.
-            loadingSlider.value += sceneTo.progress;
+            loadingSlider.value = sceneTo.progress;
         }
         ShowCurrentDonuts();
     }
@@ -54,6 +53,7 @@ public class LevelSelection : MonoBehaviour
         PlayClip();
         // GameManager reads this index in Start to decide which level to build.
         PlayerPrefs.SetInt("OpenSelectedLevel", levelNo);
+        PlayerPrefs.SetInt("ChallengeMode", 0);
         // The ad is only shown on Android or iOS when ads have not been removed.
         if (Application.platform == RuntimePlatform.Android|| Application.platform == RuntimePlatform.IPhonePlayer)
         {
