@@ -47,7 +47,7 @@ public static class Program
         string[] words = command.Split(' ', StringSplitOptions.RemoveEmptyEntries);
         int number = 0;
         bool numbered = words.Length == 2 && int.TryParse(words[1], out number);
-        GameManager manager = SceneManager.sceneName == "MainMenu" ? null : GameManager.instance;
+        GameManager manager = Manager();
         int frames = 1;
         if (numbered && (words[0] == "level" || words[0] == "challenge") && manager != null)
         {
@@ -142,6 +142,14 @@ public static class Program
         return null;
     }
 
+    /// <summary>
+    /// The play scene's GameManager; none in the menu, where the last one stays behind.
+    /// </summary>
+    static GameManager Manager()
+    {
+        return SceneManager.sceneName == "MainMenu" ? null : GameManager.instance;
+    }
+
     static Transform Rings(GameManager manager)
     {
         return manager.challenges.transform.GetChild(manager.challengeNo).GetChild(0);
@@ -162,7 +170,7 @@ public static class Program
         {
             Console.WriteLine("   " + slider.name + ": " + slider.value.ToString("0.00", CultureInfo.InvariantCulture));
         }
-        GameManager manager = SceneManager.sceneName == "MainMenu" ? null : GameManager.instance;
+        GameManager manager = Manager();
         if (manager != null && manager.mode == 0)
         {
             Console.WriteLine("   Driving " + manager.activeVehicle.name + " to " + manager.activeParkingSpot.name);
