@@ -3,7 +3,7 @@ using System;
 
 namespace GameAnalyticsSDK
 {
-    public enum GAProgressionStatus { Start, Complete, Fail }
+    public enum GAProgressionStatus { Start }
 
     public static class GameAnalytics
     {
