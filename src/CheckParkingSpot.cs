@@ -12,8 +12,7 @@ public class CheckParkingSpot : MonoBehaviour
             if (other.gameObject.tag == "Player" || other.gameObject.tag == "Ship")
             {
             OnSpot = true;
-            // Park runs later and checks OnSpot again, so leaving the trigger in the meantime
-            // cancels it.
+            // Park runs later; leaving the trigger in the meantime cancels it.
             Invoke("Park", 2);
             }
     }
@@ -22,6 +21,7 @@ public class CheckParkingSpot : MonoBehaviour
         if (other.gameObject.tag == "Player" || other.gameObject.tag == "Ship")
         {
             OnSpot = false;
+            CancelInvoke("Park");
         }
     }
 

@@ -362,7 +362,7 @@ public class GameManager : MonoBehaviour
                 {
                     PlayerPrefs.SetInt("UnlockedLevels", PlayerPrefs.GetInt("OpenSelectedLevel") + 1);
                 }
-                GameAnalytics.NewProgressionEvent(GAProgressionStatus.Start, "Level " + levelForGA + " Win");
+                GameAnalytics.NewProgressionEvent(GAProgressionStatus.Complete, "Level " + levelForGA + " Win");
                 if (Application.platform == RuntimePlatform.Android || Application.platform == RuntimePlatform.IPhonePlayer)
                 {
                     if (PlayerPrefs.GetInt("RemoveAds") == 0)
@@ -374,7 +374,7 @@ public class GameManager : MonoBehaviour
             else if (status == "lose")
             {
                 uiManager.ShowLevelFailedScreen();
-                GameAnalytics.NewProgressionEvent(GAProgressionStatus.Start, "Level " + levelForGA + " Lose");
+                GameAnalytics.NewProgressionEvent(GAProgressionStatus.Fail, "Level " + levelForGA + " Lose");
                 if (Application.platform == RuntimePlatform.Android || Application.platform == RuntimePlatform.IPhonePlayer)
                 {
                     if (PlayerPrefs.GetInt("RemoveAds") == 0)
@@ -390,7 +390,7 @@ public class GameManager : MonoBehaviour
             if (status == "win")
             {
                 uiManager.ShowLevelClearedScreen();
-                GameAnalytics.NewProgressionEvent(GAProgressionStatus.Start, "Challenge "+ levelForGA + " Win");
+                GameAnalytics.NewProgressionEvent(GAProgressionStatus.Complete, "Challenge "+ levelForGA + " Win");
                 if (Application.platform == RuntimePlatform.Android || Application.platform == RuntimePlatform.IPhonePlayer)
                 {
                     if (PlayerPrefs.GetInt("RemoveAds") == 0)
@@ -402,7 +402,7 @@ public class GameManager : MonoBehaviour
             else if (status == "lose")
             {
                 uiManager.ShowLevelFailedScreen();
-                GameAnalytics.NewProgressionEvent(GAProgressionStatus.Start, "Challenge " + levelForGA + " Lose");
+                GameAnalytics.NewProgressionEvent(GAProgressionStatus.Fail, "Challenge " + levelForGA + " Lose");
                 if (Application.platform == RuntimePlatform.Android || Application.platform == RuntimePlatform.IPhonePlayer)
                 {
                     if (PlayerPrefs.GetInt("RemoveAds") == 0)

@@ -3,7 +3,7 @@ using System;
 
 namespace GameAnalyticsSDK
 {
-    public enum GAProgressionStatus { Start }
+    public enum GAProgressionStatus { Start, Complete, Fail }
 
     public static class GameAnalytics
     {

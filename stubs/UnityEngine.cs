@@ -158,6 +158,11 @@ namespace UnityEngine
             PlayerLoop.invokes.Add((this, methodName, Time.time + time));
         }
 
+        public void CancelInvoke(string methodName)
+        {
+            PlayerLoop.invokes.RemoveAll(i => i.script == this && i.method == methodName);
+        }
+
         /// <summary>
         /// Runs the routine to its first yield now, and on from there in the frames that follow.
         /// </summary>
