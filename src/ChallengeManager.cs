@@ -30,16 +30,16 @@ public class ChallengeManager : MonoBehaviour
         // challenge N.
         challenges.transform.GetChild(challengeNo).gameObject.SetActive(true);
         player = vehicles.transform.GetChild(challengeNo).gameObject;
-        player.gameObject.SetActive(true);
+        player.SetActive(true);
         // Child 1 of a challenge is its start point; child 0 holds the rings.
-        player.transform.position = challenges.transform.GetChild(challengeNo).GetChild(1).transform.position;
-        player.transform.rotation = challenges.transform.GetChild(challengeNo).GetChild(1).transform.rotation;
+        player.transform.position = challenges.transform.GetChild(challengeNo).GetChild(1).position;
+        player.transform.rotation = challenges.transform.GetChild(challengeNo).GetChild(1).rotation;
         // The ship has no car controller, so it is matched by name and skips the car camera.
         if (player.name != "Ship")
         {
             player.GetComponent<RCC_CarControllerV3>().canControl = true;
             rcc_cam.gameObject.SetActive(true);
-            rcc_cam.GetComponent<RCC_Camera>().enabled = true;
+            rcc_cam.enabled = true;
         }
         else { rcc_cam.gameObject.SetActive(false); }
     }
@@ -47,7 +47,7 @@ public class ChallengeManager : MonoBehaviour
     {
         // The win check counts ring children, so it relies on destroyed rings having left the
         // hierarchy before it runs.
-        if (challenges.transform.GetChild(challengeNo).GetChild(0).transform.childCount == 0)
+        if (challenges.transform.GetChild(challengeNo).GetChild(0).childCount == 0)
         {
             GameOver("win");
         }
@@ -55,7 +55,7 @@ public class ChallengeManager : MonoBehaviour
         {
             // Re-arms the ring trigger so the next ring can be collected.
             player.GetComponent<DestroyRingsChallenge>().once = true;
-            print(challenges.transform.GetChild(challengeNo).GetChild(0).transform.childCount);
+            print(challenges.transform.GetChild(challengeNo).GetChild(0).childCount);
         }
     }
     private void GameOver(string result)

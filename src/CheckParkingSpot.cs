@@ -53,11 +53,11 @@ public class CheckParkingSpot : MonoBehaviour
     {
         // Keeps the vehicle's own height and takes only the spot's horizontal position, so it is
         // not sunk into or lifted off the ground.
-        Vector3 parkPosition = new Vector3(GameManager.instance.previousParkingSpot.GetComponent<Transform>().position.x,
-                                           GameManager.instance.previousVehicle.GetComponent<Transform>().position.y,
-                                           GameManager.instance.previousParkingSpot.GetComponent<Transform>().position.z);
-        GameManager.instance.previousVehicle.GetComponent<Transform>().position = parkPosition;
-        GameManager.instance.previousVehicle.GetComponent<Transform>().rotation = GameManager.instance.previousParkingSpot.GetComponent<Transform>().rotation;
+        Vector3 parkPosition = new Vector3(GameManager.instance.previousParkingSpot.transform.position.x,
+                                           GameManager.instance.previousVehicle.transform.position.y,
+                                           GameManager.instance.previousParkingSpot.transform.position.z);
+        GameManager.instance.previousVehicle.transform.position = parkPosition;
+        GameManager.instance.previousVehicle.transform.rotation = GameManager.instance.previousParkingSpot.transform.rotation;
     }
     void NewObjective()
     {

@@ -102,7 +102,7 @@ public class GameManager : MonoBehaviour
         activeLevel.SetActive(true);
         levelVehicles = vehicles.transform.GetChild(activateLevel).gameObject;
         levelVehicles.SetActive(true);
-        activeVehicle = (levelVehicles.transform.GetChild(0).gameObject);
+        activeVehicle = levelVehicles.transform.GetChild(0).gameObject;
         activeVehicle.transform.GetChild(0).gameObject.SetActive(true);
         previousVehicle = activeVehicle;
         // Replaces the parkingSpot parent with this level's child, so this may only run once per
@@ -123,7 +123,7 @@ public class GameManager : MonoBehaviour
             levelObjVehicles[0].GetComponent<RCC_CarControllerV3>().canControl = true;
             levelObjVehicles[0].GetComponent<Rigidbody>().drag = 0;
             rcc_cam.gameObject.SetActive(true);
-            rcc_cam.GetComponent<RCC_Camera>().enabled = true;
+            rcc_cam.enabled = true;
         }
         else { rcc_cam.gameObject.SetActive(false); }
 
@@ -133,7 +133,7 @@ public class GameManager : MonoBehaviour
             // Level 5 uses a fixed camera pose instead of the following camera.
             Vector3 b = new Vector3(-24.8f, 14.9f, 411.6f);
             Quaternion c = Quaternion.Euler(18, 62.4f, 0);
-            rcc_cam.GetComponent<RCC_Camera>().enabled = false;
+            rcc_cam.enabled = false;
             rcc_cam.transform.position = b;
             rcc_cam.transform.rotation = c;
         }
@@ -440,7 +440,7 @@ public class GameManager : MonoBehaviour
                 {
                     Vector3 b = new Vector3(-7.97f, 2.43f, -697.98f);
                     Quaternion c = Quaternion.Euler(17.953f, -85.395f, -0.001f);
-                    rcc_cam.GetComponent<RCC_Camera>().enabled = false;
+                    rcc_cam.enabled = false;
                     rcc_cam.transform.position = b;
                     rcc_cam.transform.rotation = c;
                 }
@@ -448,13 +448,13 @@ public class GameManager : MonoBehaviour
                 {
                     Vector3 b = new Vector3(58.7f, 2.64f, 444.05f);
                     Quaternion c = Quaternion.Euler(12.86f, 89.903f, 0);
-                    rcc_cam.GetComponent<RCC_Camera>().enabled = false;
+                    rcc_cam.enabled = false;
                     rcc_cam.transform.position = b;
                     rcc_cam.transform.rotation = c;
                 }
                 else
                 {
-                    rcc_cam.GetComponent<RCC_Camera>().enabled = true;
+                    rcc_cam.enabled = true;
                 }
             }
             else
@@ -475,14 +475,14 @@ public class GameManager : MonoBehaviour
         levelForGA = challengeNo + 1;
         challenges.transform.GetChild(challengeNo).gameObject.SetActive(true);
         activeVehicle = vehicles.transform.GetChild(challengeNo).gameObject;
-        activeVehicle.gameObject.SetActive(true);
-        activeVehicle.transform.position = challenges.transform.GetChild(challengeNo).GetChild(1).transform.position;
-        activeVehicle.transform.rotation = challenges.transform.GetChild(challengeNo).GetChild(1).transform.rotation;
+        activeVehicle.SetActive(true);
+        activeVehicle.transform.position = challenges.transform.GetChild(challengeNo).GetChild(1).position;
+        activeVehicle.transform.rotation = challenges.transform.GetChild(challengeNo).GetChild(1).rotation;
         if (activeVehicle.name != "Ship")
         {
             activeVehicle.GetComponent<RCC_CarControllerV3>().canControl = true;
             rcc_cam.gameObject.SetActive(true);
-            rcc_cam.GetComponent<RCC_Camera>().enabled = true;
+            rcc_cam.enabled = true;
             CityMapCamera.SetActive(true);
             ChallengeMapImage.GetComponent<SpriteRenderer>().sprite = CityMapSprite;
         }
@@ -502,7 +502,7 @@ public class GameManager : MonoBehaviour
     public void isCheckPointEmpty()
     {
         // The challenge is won when no rings remain under child 0.
-        if (challenges.transform.GetChild(challengeNo).GetChild(0).transform.childCount == 0)
+        if (challenges.transform.GetChild(challengeNo).GetChild(0).childCount == 0)
         {
             GameOver("win");
         }
@@ -531,11 +531,11 @@ public class GameManager : MonoBehaviour
    }
     public void StartTimerNow()
     {
-        if (instance.mode == 0)
+        if (mode == 0)
         {
             TimerScript.stop = false;
         }
-        else if (instance.mode == 1)
+        else if (mode == 1)
         {
             // A challenge restarts the timer with its own limit; level mode resumes the timer
             // started in EnableLevel.
@@ -551,13 +551,13 @@ public class GameManager : MonoBehaviour
         // The damage message is only shown in level mode.
         if (mode == 0)
         {
-            DamageTxt.gameObject.SetActive(true);
+            DamageTxt.SetActive(true);
             Invoke("DisableDamageText", 1.6f);
         }
     }
     void DisableDamageText()
     {
-        DamageTxt.gameObject.SetActive(false);
+        DamageTxt.SetActive(false);
     }
 
 }
