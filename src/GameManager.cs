@@ -131,11 +131,9 @@ public class GameManager : MonoBehaviour
         {
 
             // Level 5 uses a fixed camera pose instead of the following camera.
-            Vector3 b = new Vector3(-24.8f, 14.9f, 411.6f);
-            Quaternion c = Quaternion.Euler(18, 62.4f, 0);
             rcc_cam.enabled = false;
-            rcc_cam.transform.position = b;
-            rcc_cam.transform.rotation = c;
+            rcc_cam.transform.position = new Vector3(-24.8f, 14.9f, 411.6f);
+            rcc_cam.transform.rotation = Quaternion.Euler(18, 62.4f, 0);
         }
         else if (activateLevel == 6)
         {
@@ -438,19 +436,15 @@ public class GameManager : MonoBehaviour
                 // camera back on.
                 if (enabledLevel == 9 && activeVehicle.name == "Land_Cruiser(1)")
                 {
-                    Vector3 b = new Vector3(-7.97f, 2.43f, -697.98f);
-                    Quaternion c = Quaternion.Euler(17.953f, -85.395f, -0.001f);
                     rcc_cam.enabled = false;
-                    rcc_cam.transform.position = b;
-                    rcc_cam.transform.rotation = c;
+                    rcc_cam.transform.position = new Vector3(-7.97f, 2.43f, -697.98f);
+                    rcc_cam.transform.rotation = Quaternion.Euler(17.953f, -85.395f, -0.001f);
                 }
                 else if (enabledLevel == 4)
                 {
-                    Vector3 b = new Vector3(58.7f, 2.64f, 444.05f);
-                    Quaternion c = Quaternion.Euler(12.86f, 89.903f, 0);
                     rcc_cam.enabled = false;
-                    rcc_cam.transform.position = b;
-                    rcc_cam.transform.rotation = c;
+                    rcc_cam.transform.position = new Vector3(58.7f, 2.64f, 444.05f);
+                    rcc_cam.transform.rotation = Quaternion.Euler(12.86f, 89.903f, 0);
                 }
                 else
                 {
@@ -515,8 +509,7 @@ public class GameManager : MonoBehaviour
     void ShowCurrentDonuts()
     {
         // Reads PlayerPrefs every frame so the donut count reflects any change.
-        int AllDonuts = PlayerPrefs.GetInt("Donuts");
-        CurrentDonutsText.text = AllDonuts.ToString();
+        CurrentDonutsText.text = PlayerPrefs.GetInt("Donuts").ToString();
     }
     public void CheckDialog()
     {

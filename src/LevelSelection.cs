@@ -72,8 +72,7 @@ public class LevelSelection : MonoBehaviour
     }
     void ShowCurrentDonuts()
     {
-        int AllDonuts = PlayerPrefs.GetInt("Donuts");
-        CurrentDonutsText.text = AllDonuts.ToString();
+        CurrentDonutsText.text = PlayerPrefs.GetInt("Donuts").ToString();
     }
     IEnumerator Loading(string sceneName)
     {
