@@ -17,11 +17,11 @@ public class DestroyRingsChallenge : MonoBehaviour
             Destroy(other.gameObject);
             // Delay lets the destroyed ring leave the hierarchy before the remaining rings are
             // counted.
-            Invoke("Call", 0.1f);
+            Invoke("CheckRingsLeft", 0.1f);
         }
     }
 
-    void Call()
+    void CheckRingsLeft()
     {
         GameManager.instance.isCheckPointEmpty();
     }
